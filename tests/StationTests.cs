@@ -88,5 +88,154 @@ namespace DockingE2.Tests
                 Station.WaitFor(() => this.m_Station.Ui(() => this.m_Station.Main.lvwDevice.Items[0].SubItems[2].Text) == "", "the list to clear it");
             }
         }
+
+        [Fact]
+        public void AutoBumpFailsOnTheGasReadLowAndPassesTheOthers()
+        {
+            mdlCalibrationStation.g_Setting.AutoBump = true;
+            using (Station.Plug("USB\\VID_23B1&PID_0003\\B1", "GX-2012", "G-BUMP", "CH4 O2 H2S CO=0.5"))
+            {
+                Station.WaitFor(() => Station.Device("G-BUMP") != null && Station.Device("G-BUMP").AutoBumpProcDone, "the automatic bump test");
+                BaseDevice device = Station.Device("G-BUMP");
+                Assert.Equal("Bump FAIL CH4=50 OK O2=12 OK H2S=25 OK CO=25 NG", device.Result);
+                Assert.Equal(BaseDevice.EnumStatus.Standby, device.Status);
+                Assert.True(device.Cradle.EnablePolling);
+                frmResult result = this.m_Station.Ui(() => (frmResult) mdlCalibrationStation.g_ClsOther.GetOwnedFormByType(this.m_Station.Main, typeof (frmResult)));
+                Assert.EndsWith(device.Result, this.m_Station.Ui(() => result.lstResult.Items[0].ToString()));
+            }
+        }
+
+        [Fact]
+        public void AutoBumpWithNoGasGroupPutsTheInstrumentBackInStandby()
+        {
+            DataTable gasGroup = mdlCalibrationStation.dtbGasGroup;
+            mdlCalibrationStation.dtbGasGroup = gasGroup.Clone();
+            mdlCalibrationStation.g_Setting.AutoBump = true;
+            try
+            {
+                using (Station.Plug("USB\\VID_23B1&PID_0003\\N1", "GX-2012", "G-NOGAS", "CH4"))
+                {
+                    Station.WaitFor(() => Station.Device("G-NOGAS") != null && Station.Device("G-NOGAS").AutoBumpProcDone, "the automatic bump test");
+                    Assert.Equal(BaseDevice.EnumStatus.Standby, Station.Device("G-NOGAS").Status);
+                    Assert.Equal("", Station.Device("G-NOGAS").Result);
+                    Assert.True(this.m_Station.LogHas(mdlCalibrationStation.g_ClsAppMessage.GetMessage("Message626")));
+                }
+            }
+            finally
+            {
+                mdlCalibrationStation.dtbGasGroup = gasGroup;
+            }
+        }
+
+        [Fact]
+        public void AutoCalibrationCalibratesOrPutsBackInStandbyOnNG()
+        {
+            mdlCalibrationStation.g_Setting.AutoCalibration = true;
+            using (Station.Plug("USB\\VID_23B1&PID_0003\\C1", "GX-2012", "G-CAL", "CH4 CO=0.5"))
+            using (Station.Plug("USB\\VID_23B1&PID_0004\\C2", "GX-2009", "G-CALNG", "CH4 CO=0"))
+            {
+                Station.WaitFor(() => Station.Device("G-CAL") != null && Station.Device("G-CAL").AutoCalProcDone, "the calibration");
+                Station.WaitFor(() => Station.Device("G-CALNG") != null && Station.Device("G-CALNG").AutoCalProcDone, "the calibration");
+                Assert.Equal(BaseDevice.EnumStatus.Calibrated, Station.Device("G-CAL").Status);
+                Assert.Equal(BaseDevice.EnumStatus.Standby, Station.Device("G-CALNG").Status);
+                Assert.Equal("Calibration NG", Station.Device("G-CALNG").Result);
+                Assert.True(Station.Device("G-CAL").Cradle.EnablePolling);
+            }
+        }
+
+        [Fact]
+        public void BumpPassesOnlyWithinTenPercentOfEveryAppliedGasTested()
+        {
+            BaseDevice device = new BaseDevice(null, "GX-2012", "RULE");
+            Assert.True(device.JudgeBump("CH4=50,CO=50,CO2=2.5", "BUMP,CH4=45,CO=55"));
+            Assert.False(device.JudgeBump("CH4=50,CO=50", "BUMP,CH4=44.9,CO=50"));
+            Assert.False(device.JudgeBump("CH4=50,CO=50", "BUMP,CH4=50,CO=55.1"));
+            Assert.False(device.JudgeBump("CO2=2.5", "BUMP,CH4=0"));
+            Assert.False(device.JudgeBump("CH4=50", ""));
+        }
+
+        [Fact]
+        public void BumpCommandCancelledLeavesTheInstrumentAsItWasAndConfirmedBumpsIt()
+        {
+            using (Station.Plug("USB\\VID_23B1&PID_0003\\M1", "GX-2012", "G-MANUAL", "CH4 O2 H2S CO"))
+            {
+                Station.WaitFor(() => Station.Device("G-MANUAL") != null, "the instrument to be docked");
+                BaseDevice device = Station.Device("G-MANUAL");
+                foreach (bool confirm in new bool[] { false, true })
+                {
+                    this.m_Station.Ui(() => this.m_Station.Main.lvwDevice.Items[0].Selected = true);
+                    this.m_Station.Main.BeginInvoke(new MethodInvoker(this.m_Station.Main.btnBump.PerformClick));
+                    Station.WaitFor(() => this.m_Station.Ui(() => Application.OpenForms.OfType<frmGasGroup>().Any()), "the gas group dialog");
+                    Assert.Equal(BaseDevice.EnumStatus.BumpStandby, device.Status);
+                    Assert.False(device.Cradle.EnablePolling);
+                    this.m_Station.Ui(() => { frmGasGroup dialog = Application.OpenForms.OfType<frmGasGroup>().First(); (confirm ? dialog.btnOK : dialog.btnCancel).PerformClick(); return 0; });
+                    if (!confirm)
+                        Station.WaitFor(() => device.Status == BaseDevice.EnumStatus.Standby && device.Cradle.EnablePolling, "the instrument to be back as it was");
+                }
+                Station.WaitFor(() => device.Result.StartsWith("Bump PASS") && device.Cradle.EnablePolling, "the bump test");
+            }
+        }
+
+        [Fact]
+        public void GasGroupDialogSavesAnEditWithOK()
+        {
+            string saved = File.ReadAllText(mdlCalibrationStation.g_GasGroupFile);
+            DataTable gasGroup = mdlCalibrationStation.dtbGasGroup;
+            try
+            {
+                this.m_Station.Main.BeginInvoke(new MethodInvoker(() => this.m_Station.Main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().First().DropDownItems[0].PerformClick()));
+                Station.WaitFor(() => this.m_Station.Ui(() => Application.OpenForms.OfType<frmGasGroup>().Any()), "the gas group dialog");
+                this.m_Station.Ui(() =>
+                {
+                    frmGasGroup dialog = Application.OpenForms.OfType<frmGasGroup>().First();
+                    dialog.grdGasGroup.CurrentCell = dialog.grdGasGroup.Rows[0].Cells[1];
+                    dialog.grdGasGroup.BeginEdit(true);
+                    dialog.grdGasGroup.EditingControl.Text = "60";
+                    dialog.btnOK.PerformClick();
+                    return 0;
+                });
+                DataTable read = new DataTable();
+                read.ReadXml(mdlCalibrationStation.g_GasGroupFile);
+                Assert.Equal(60.0, read.Rows[0][1]);
+                Assert.Equal(50.0, gasGroup.Rows[0][1]);
+            }
+            finally
+            {
+                File.WriteAllText(mdlCalibrationStation.g_GasGroupFile, saved);
+                mdlCalibrationStation.dtbGasGroup = gasGroup;
+            }
+        }
+
+        [Fact]
+        public void DeviceWindowsCloseOnEjectAndTheMenuComesBackAfterTheLast()
+        {
+            MethodInfo doubleClick = typeof (frmMain).GetMethod("lvwDevice_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            using (SimCradle eagle2 = Station.Plug("USB\\dummyE2\\W1", "EAGLE2", "E-WIN", "CH4"))
+            using (SimCradle gx2012 = Station.Plug("USB\\VID_23B1&PID_0003\\W2", "GX-2012", "G-WIN", "CH4"))
+            {
+                Station.WaitFor(() => Station.Device("E-WIN") != null && Station.Device("G-WIN") != null, "the instruments to be docked");
+                Station.WaitFor(() => this.m_Station.Ui(() => this.m_Station.Main.lvwDevice.Items.Count) == 2, "the list");
+                Func<string> windows = () => string.Join(",", this.m_Station.Ui(() => this.m_Station.Main.OwnedForms.Select(form => form.GetType().Name + ":" + ((frmDevice) form).SerialNo).OrderBy(name => name).ToArray()));
+                this.m_Station.Ui(() =>
+                {
+                    foreach (ListViewItem item in this.m_Station.Main.lvwDevice.Items)
+                    {
+                        this.m_Station.Main.lvwDevice.SelectedItems.Clear();
+                        item.Selected = true;
+                        doubleClick.Invoke(this.m_Station.Main, new object[] { null, EventArgs.Empty });
+                    }
+                    return 0;
+                });
+                Assert.Equal("frmDevice:E-WIN,frmDevice2012:G-WIN", windows());
+                Assert.False(this.m_Station.Ui(() => this.m_Station.Main.MainMenuStrip.Items[0].Enabled || this.m_Station.Main.btnBump.Enabled));
+
+                gx2012.Send("eject");
+                Station.WaitFor(() => windows() == "frmDevice:E-WIN", "the GX-2012 window to close");
+                Assert.False(this.m_Station.Ui(() => this.m_Station.Main.MainMenuStrip.Items[0].Enabled || this.m_Station.Main.btnBump.Enabled));
+                eagle2.Send("eject");
+                Station.WaitFor(() => windows() == "", "the EAGLE2 window to close");
+                Assert.True(this.m_Station.Ui(() => this.m_Station.Main.MainMenuStrip.Items[0].Enabled && this.m_Station.Main.btnBump.Enabled));
+            }
+        }
     }
 }
