@@ -39,9 +39,10 @@ namespace DockingE2.Tests
             Assert.True(shown.WaitOne(60000), "the main window did not open");
         }
 
-        public T Ui<T>(Func<T> Function)
+        /// <summary>Runs Function with the main form on its UI thread.</summary>
+        public T Ui<T>(Func<frmMain, T> Function)
         {
-            return (T) this.Main.Invoke(Function);
+            return (T) this.Main.Invoke(new Func<T>(() => Function(this.Main)));
         }
 
         public static void WaitFor(Func<bool> Condition, string What)
@@ -54,19 +55,17 @@ namespace DockingE2.Tests
             }
         }
 
-        public static BaseDevice Device(string SerialNo)
+        /// <summary>Waits for the instrument SerialNo to be docked and to meet Condition.</summary>
+        public static BaseDevice WaitFor(string SerialNo, Func<BaseDevice, bool> Condition, string What)
         {
-            foreach (BaseCradle cradle in mdlCalibrationStation.g_Cradles)
-            {
-                if (cradle.Device != null && cradle.Device.SerialNo == SerialNo)
-                    return cradle.Device;
-            }
-            return null;
+            Func<BaseDevice> device = () => mdlCalibrationStation.g_Cradles.Cast<BaseCradle>().Select(cradle => cradle.Device).FirstOrDefault(docked => docked != null && docked.SerialNo == SerialNo);
+            Station.WaitFor(() => device() != null && Condition(device()), What);
+            return device();
         }
 
         public bool LogHas(string Line)
         {
-            return this.Ui(() => this.Main.lstLog.Items.Cast<object>().Any(item => item.ToString().EndsWith(Line)));
+            return this.Ui(main => main.lstLog.Items.Cast<object>().Any(item => item.ToString().EndsWith(Line)));
         }
 
         /// <summary>Plugs a simulated cradle with an instrument docked; Dispose unplugs it.</summary>

@@ -20,7 +20,7 @@ namespace DockingE2.Tests
         {
             this.m_Station = Station;
             Station.WaitFor(() => mdlCalibrationStation.g_Cradles.Count == 0, "the cradles of the test before to be gone");
-            Station.Ui(() => { foreach (Form owned in Station.Main.OwnedForms) owned.Close(); return 0; });
+            Station.Ui(main => { foreach (Form owned in main.OwnedForms) owned.Close(); return 0; });
             mdlCalibrationStation.g_Setting.AutoBump = false;
             mdlCalibrationStation.g_Setting.AutoCalibration = false;
         }
@@ -76,16 +76,14 @@ namespace DockingE2.Tests
         {
             using (SimCradle cradle = Station.Plug("USB\\VID_23B1&PID_0003\\P1", "GX-2012", "G-POLL", "CH4 O2"))
             {
-                Station.WaitFor(() => Station.Device("G-POLL") != null, "the instrument to be docked");
-                BaseDevice device = Station.Device("G-POLL");
+                BaseDevice device = Station.WaitFor("G-POLL", docked => docked.Status == BaseDevice.EnumStatus.Standby, "the instrument to be docked");
                 Assert.Equal("GX-2012", device.Model);
-                Assert.Equal(BaseDevice.EnumStatus.Standby, device.Status);
                 Assert.True(this.m_Station.LogHas(StationTests.Message("Message625", device.Cradle.CommPort)));
-                Station.WaitFor(() => this.m_Station.Ui(() => this.m_Station.Main.lvwDevice.Items[0].SubItems[2].Text) == "G-POLL", "the list to show it");
+                Station.WaitFor(() => this.m_Station.Ui(main => main.lvwDevice.Items[0].SubItems[2].Text) == "G-POLL", "the list to show it");
 
                 cradle.Send("eject");
                 Station.WaitFor(() => device.Cradle.Device == null, "the instrument to be taken out");
-                Station.WaitFor(() => this.m_Station.Ui(() => this.m_Station.Main.lvwDevice.Items[0].SubItems[2].Text) == "", "the list to clear it");
+                Station.WaitFor(() => this.m_Station.Ui(main => main.lvwDevice.Items[0].SubItems[2].Text) == "", "the list to clear it");
             }
         }
 
@@ -95,13 +93,11 @@ namespace DockingE2.Tests
             mdlCalibrationStation.g_Setting.AutoBump = true;
             using (Station.Plug("USB\\VID_23B1&PID_0003\\B1", "GX-2012", "G-BUMP", "CH4 O2 H2S CO=0.5"))
             {
-                Station.WaitFor(() => Station.Device("G-BUMP") != null && Station.Device("G-BUMP").AutoBumpProcDone, "the automatic bump test");
-                BaseDevice device = Station.Device("G-BUMP");
+                BaseDevice device = Station.WaitFor("G-BUMP", docked => docked.AutoBumpProcDone, "the automatic bump test");
                 Assert.Equal("Bump FAIL CH4=50 OK O2=12 OK H2S=25 OK CO=25 NG", device.Result);
                 Assert.Equal(BaseDevice.EnumStatus.Standby, device.Status);
                 Assert.True(device.Cradle.EnablePolling);
-                frmResult result = this.m_Station.Ui(() => (frmResult) mdlCalibrationStation.g_ClsOther.GetOwnedFormByType(this.m_Station.Main, typeof (frmResult)));
-                Assert.EndsWith(device.Result, this.m_Station.Ui(() => result.lstResult.Items[0].ToString()));
+                Assert.EndsWith(device.Result, this.m_Station.Ui(main => ((frmResult) mdlCalibrationStation.g_ClsOther.GetOwnedFormByType(main, typeof (frmResult))).lstResult.Items[0].ToString()));
             }
         }
 
@@ -115,9 +111,9 @@ namespace DockingE2.Tests
             {
                 using (Station.Plug("USB\\VID_23B1&PID_0003\\N1", "GX-2012", "G-NOGAS", "CH4"))
                 {
-                    Station.WaitFor(() => Station.Device("G-NOGAS") != null && Station.Device("G-NOGAS").AutoBumpProcDone, "the automatic bump test");
-                    Assert.Equal(BaseDevice.EnumStatus.Standby, Station.Device("G-NOGAS").Status);
-                    Assert.Equal("", Station.Device("G-NOGAS").Result);
+                    BaseDevice device = Station.WaitFor("G-NOGAS", docked => docked.AutoBumpProcDone, "the automatic bump test");
+                    Assert.Equal(BaseDevice.EnumStatus.Standby, device.Status);
+                    Assert.Equal("", device.Result);
                     Assert.True(this.m_Station.LogHas(mdlCalibrationStation.g_ClsAppMessage.GetMessage("Message626")));
                 }
             }
@@ -134,12 +130,12 @@ namespace DockingE2.Tests
             using (Station.Plug("USB\\VID_23B1&PID_0003\\C1", "GX-2012", "G-CAL", "CH4 CO=0.5"))
             using (Station.Plug("USB\\VID_23B1&PID_0004\\C2", "GX-2009", "G-CALNG", "CH4 CO=0"))
             {
-                Station.WaitFor(() => Station.Device("G-CAL") != null && Station.Device("G-CAL").AutoCalProcDone, "the calibration");
-                Station.WaitFor(() => Station.Device("G-CALNG") != null && Station.Device("G-CALNG").AutoCalProcDone, "the calibration");
-                Assert.Equal(BaseDevice.EnumStatus.Calibrated, Station.Device("G-CAL").Status);
-                Assert.Equal(BaseDevice.EnumStatus.Standby, Station.Device("G-CALNG").Status);
-                Assert.Equal("Calibration NG", Station.Device("G-CALNG").Result);
-                Assert.True(Station.Device("G-CAL").Cradle.EnablePolling);
+                BaseDevice calibrated = Station.WaitFor("G-CAL", docked => docked.AutoCalProcDone, "the calibration");
+                BaseDevice failed = Station.WaitFor("G-CALNG", docked => docked.AutoCalProcDone, "the calibration");
+                Assert.Equal(BaseDevice.EnumStatus.Calibrated, calibrated.Status);
+                Assert.True(calibrated.Cradle.EnablePolling);
+                Assert.Equal(BaseDevice.EnumStatus.Standby, failed.Status);
+                Assert.Equal("Calibration NG", failed.Result);
             }
         }
 
@@ -159,16 +155,15 @@ namespace DockingE2.Tests
         {
             using (Station.Plug("USB\\VID_23B1&PID_0003\\M1", "GX-2012", "G-MANUAL", "CH4 O2 H2S CO"))
             {
-                Station.WaitFor(() => Station.Device("G-MANUAL") != null, "the instrument to be docked");
-                BaseDevice device = Station.Device("G-MANUAL");
+                BaseDevice device = Station.WaitFor("G-MANUAL", docked => true, "the instrument to be docked");
                 foreach (bool confirm in new bool[] { false, true })
                 {
-                    this.m_Station.Ui(() => this.m_Station.Main.lvwDevice.Items[0].Selected = true);
+                    this.m_Station.Ui(main => main.lvwDevice.Items[0].Selected = true);
                     this.m_Station.Main.BeginInvoke(new MethodInvoker(this.m_Station.Main.btnBump.PerformClick));
-                    Station.WaitFor(() => this.m_Station.Ui(() => Application.OpenForms.OfType<frmGasGroup>().Any()), "the gas group dialog");
+                    Station.WaitFor(() => this.m_Station.Ui(main => Application.OpenForms.OfType<frmGasGroup>().Any()), "the gas group dialog");
                     Assert.Equal(BaseDevice.EnumStatus.BumpStandby, device.Status);
                     Assert.False(device.Cradle.EnablePolling);
-                    this.m_Station.Ui(() => { frmGasGroup dialog = Application.OpenForms.OfType<frmGasGroup>().First(); (confirm ? dialog.btnOK : dialog.btnCancel).PerformClick(); return 0; });
+                    this.m_Station.Ui(main => { frmGasGroup dialog = Application.OpenForms.OfType<frmGasGroup>().First(); (confirm ? dialog.btnOK : dialog.btnCancel).PerformClick(); return 0; });
                     if (!confirm)
                         Station.WaitFor(() => device.Status == BaseDevice.EnumStatus.Standby && device.Cradle.EnablePolling, "the instrument to be back as it was");
                 }
@@ -183,9 +178,9 @@ namespace DockingE2.Tests
             DataTable gasGroup = mdlCalibrationStation.dtbGasGroup;
             try
             {
-                this.m_Station.Main.BeginInvoke(new MethodInvoker(() => this.m_Station.Main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().First().DropDownItems[0].PerformClick()));
-                Station.WaitFor(() => this.m_Station.Ui(() => Application.OpenForms.OfType<frmGasGroup>().Any()), "the gas group dialog");
-                this.m_Station.Ui(() =>
+                this.m_Station.Main.BeginInvoke(new MethodInvoker(((ToolStripMenuItem) this.m_Station.Main.MainMenuStrip.Items[0]).DropDownItems[0].PerformClick));
+                Station.WaitFor(() => this.m_Station.Ui(main => Application.OpenForms.OfType<frmGasGroup>().Any()), "the gas group dialog");
+                this.m_Station.Ui(main =>
                 {
                     frmGasGroup dialog = Application.OpenForms.OfType<frmGasGroup>().First();
                     dialog.grdGasGroup.CurrentCell = dialog.grdGasGroup.Rows[0].Cells[1];
@@ -210,31 +205,33 @@ namespace DockingE2.Tests
         public void DeviceWindowsCloseOnEjectAndTheMenuComesBackAfterTheLast()
         {
             MethodInfo doubleClick = typeof (frmMain).GetMethod("lvwDevice_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            Func<string> windows = () => this.m_Station.Ui(main => string.Join(",", main.OwnedForms.Select(form => form.GetType().Name + ":" + ((frmDevice) form).SerialNo).OrderBy(name => name)));
+            Func<bool> menuOn = () => this.m_Station.Ui(main => main.MainMenuStrip.Items[0].Enabled && main.btnBump.Enabled);
             using (SimCradle eagle2 = Station.Plug("USB\\dummyE2\\W1", "EAGLE2", "E-WIN", "CH4"))
             using (SimCradle gx2012 = Station.Plug("USB\\VID_23B1&PID_0003\\W2", "GX-2012", "G-WIN", "CH4"))
             {
-                Station.WaitFor(() => Station.Device("E-WIN") != null && Station.Device("G-WIN") != null, "the instruments to be docked");
-                Station.WaitFor(() => this.m_Station.Ui(() => this.m_Station.Main.lvwDevice.Items.Count) == 2, "the list");
-                Func<string> windows = () => string.Join(",", this.m_Station.Ui(() => this.m_Station.Main.OwnedForms.Select(form => form.GetType().Name + ":" + ((frmDevice) form).SerialNo).OrderBy(name => name).ToArray()));
-                this.m_Station.Ui(() =>
+                Station.WaitFor("E-WIN", docked => true, "the EAGLE2 to be docked");
+                Station.WaitFor("G-WIN", docked => true, "the GX-2012 to be docked");
+                Station.WaitFor(() => this.m_Station.Ui(main => main.lvwDevice.Items.Count) == 2, "the list");
+                this.m_Station.Ui(main =>
                 {
-                    foreach (ListViewItem item in this.m_Station.Main.lvwDevice.Items)
+                    foreach (ListViewItem item in main.lvwDevice.Items)
                     {
-                        this.m_Station.Main.lvwDevice.SelectedItems.Clear();
+                        main.lvwDevice.SelectedItems.Clear();
                         item.Selected = true;
-                        doubleClick.Invoke(this.m_Station.Main, new object[] { null, EventArgs.Empty });
+                        doubleClick.Invoke(main, new object[] { null, EventArgs.Empty });
                     }
                     return 0;
                 });
                 Assert.Equal("frmDevice:E-WIN,frmDevice2012:G-WIN", windows());
-                Assert.False(this.m_Station.Ui(() => this.m_Station.Main.MainMenuStrip.Items[0].Enabled || this.m_Station.Main.btnBump.Enabled));
+                Assert.False(menuOn());
 
                 gx2012.Send("eject");
                 Station.WaitFor(() => windows() == "frmDevice:E-WIN", "the GX-2012 window to close");
-                Assert.False(this.m_Station.Ui(() => this.m_Station.Main.MainMenuStrip.Items[0].Enabled || this.m_Station.Main.btnBump.Enabled));
+                Assert.False(menuOn());
                 eagle2.Send("eject");
                 Station.WaitFor(() => windows() == "", "the EAGLE2 window to close");
-                Assert.True(this.m_Station.Ui(() => this.m_Station.Main.MainMenuStrip.Items[0].Enabled && this.m_Station.Main.btnBump.Enabled));
+                Assert.True(menuOn());
             }
         }
     }

@@ -29,12 +29,8 @@ namespace CradleSim
         [DllImport("libc")] private static extern int grantpt(int Fd);
         [DllImport("libc")] private static extern int unlockpt(int Fd);
         [DllImport("libc")] private static extern IntPtr ptsname(int Fd);
-        [DllImport("libc")] private static extern int open(string Path, int Flags);
         [DllImport("libc")] private static extern IntPtr read(int Fd, byte[] Buffer, IntPtr Count);
         [DllImport("libc")] private static extern IntPtr write(int Fd, byte[] Buffer, IntPtr Count);
-        [DllImport("libc")] private static extern int tcgetattr(int Fd, byte[] Termios);
-        [DllImport("libc")] private static extern void cfmakeraw(byte[] Termios);
-        [DllImport("libc")] private static extern int tcsetattr(int Fd, int Action, byte[] Termios);
 
         private static int Main(string[] Args)
         {
@@ -55,13 +51,6 @@ namespace CradleSim
             if (master < 0 || grantpt(master) != 0 || unlockpt(master) != 0)
                 throw new IOException("no pseudo-terminal");
             string port = Marshal.PtrToStringAnsi(ptsname(master));
-            // The simulator keeps the port open too, so that the master reads no end of file while the
-            // program has it closed; raw mode passes the CR line ends as they are.
-            int slave = open(port, O_RDWR | O_NOCTTY);
-            byte[] termios = new byte[256];
-            tcgetattr(slave, termios);
-            cfmakeraw(termios);
-            tcsetattr(slave, 0, termios);
 
             string deviceKey = "SYSTEM\\CurrentControlSet\\Enum\\" + instanceId;
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(deviceKey + "\\Device Parameters"))
