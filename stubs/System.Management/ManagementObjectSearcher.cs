@@ -1,14 +1,15 @@
 // Stand-in for Windows' WMI (System.Management), which this machine does not have. It answers only
 // what the program asks: for Win32_USBControllerDevice, one object per file in the folder named by
 // the environment variable WMI_USB_DEVICES, whose "Dependent" reference names the USB device
-// instance id written in that file (e.g. USB\VID_23B1&PID_0003\CR0001).
+// instance id written in that file (e.g. USB\VID_23B1&PID_0003\CR0001). It holds no native resources,
+// so Dispose has nothing to release.
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace System.Management
 {
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private readonly string m_Query;
 
@@ -31,9 +32,13 @@ namespace System.Management
             }
             return new ManagementObjectCollection(Objects);
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         private readonly string m_Dependent;
 
@@ -46,9 +51,13 @@ namespace System.Management
         {
             get { return PropertyName == "Dependent" ? this.m_Dependent : null; }
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectCollection
+    public class ManagementObjectCollection : IDisposable
     {
         private readonly List<ManagementObject> m_Objects;
 
@@ -60,6 +69,10 @@ namespace System.Management
         public ManagementObjectEnumerator GetEnumerator()
         {
             return new ManagementObjectEnumerator(this.m_Objects.GetEnumerator());
+        }
+
+        public void Dispose()
+        {
         }
 
         public class ManagementObjectEnumerator : IDisposable
