@@ -14,8 +14,8 @@ namespace DockingE2
 
         public frmResult(List<BaseDevice> Devices)
         {
-            foreach (BaseDevice g_Device in Devices)
-                this.lstResult.Items.Add(g_Device.Cradle.CommPort + "  " + g_Device.Model + "  " + g_Device.SerialNo + "  " + g_Device.Result);
+            foreach (BaseDevice device in Devices)
+                this.lstResult.Items.Add(device.Cradle.CommPort + "  " + device.Model + "  " + device.SerialNo + "  " + device.Result);
             this.lstResult.Dock = DockStyle.Fill;
             this.Controls.Add(this.lstResult);
             this.ClientSize = new Size(560, 160);

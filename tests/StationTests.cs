@@ -54,12 +54,12 @@ namespace DockingE2.Tests
                 }
                 Assert.True((bool) getCommPort.Invoke(this.m_Station.Main, null));
                 foreach (KeyValuePair<string, Type> kind in kinds)
-                    Assert.IsType(kind.Value, mdlCalibrationStation.g_Cradles.get_CradleByPort("PORT-" + kind.Key.Substring(kind.Key.Length - 2)));
+                    Assert.IsType(kind.Value, mdlCalibrationStation.g_Cradles.GetCradleByPort("PORT-" + kind.Key.Substring(kind.Key.Length - 2)));
                 Assert.Equal(5, mdlCalibrationStation.g_Cradles.Count);
 
                 File.Delete(Path.Combine(this.m_Station.UsbFolder, "K3"));
                 Assert.False((bool) getCommPort.Invoke(this.m_Station.Main, null));
-                Assert.Null(mdlCalibrationStation.g_Cradles.get_CradleByPort("PORT-K3"));
+                Assert.Null(mdlCalibrationStation.g_Cradles.GetCradleByPort("PORT-K3"));
                 Assert.Equal(4, mdlCalibrationStation.g_Cradles.Count);
                 Assert.True(this.m_Station.LogHas(StationTests.Message("Message620", "PORT-K3")));
             }

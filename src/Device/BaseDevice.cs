@@ -19,7 +19,7 @@ namespace DockingE2.Device
         public bool AutoBumpProcDone;
         public bool AutoCalProcDone;
         /// <summary>A status kept to be given back later.</summary>
-        public int intTmp;
+        public int SavedStatus;
         public string Result = "";
 
         public BaseDevice(BaseCradle Cradle, string Model, string SerialNo)

@@ -26,7 +26,7 @@ namespace DockingE2.Device
         }
 
         /// <summary>The cradle at serial port Port, or null.</summary>
-        public BaseCradle get_CradleByPort(string Port)
+        public BaseCradle GetCradleByPort(string Port)
         {
             foreach (BaseCradle Cradle in this)
             {
@@ -45,7 +45,7 @@ namespace DockingE2.Device
         public void RemoveByPort(string Port)
         {
             lock (this.m_List)
-                this.m_List.Remove(this.get_CradleByPort(Port));
+                this.m_List.Remove(this.GetCradleByPort(Port));
         }
     }
 }
